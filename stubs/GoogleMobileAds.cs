@@ -57,8 +57,9 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request) => Engine.Later(() =>
         {
+            bool was = loaded;
             loaded = !string.IsNullOrEmpty(adUnitId);
-            Appear();
+            if (!was) Appear();
         });
 
         public void Show()

@@ -18,7 +18,7 @@ namespace UnityEngine.Advertisements
         /// <summary>What the viewer does with a shown video: finished, unless a test sets another.</summary>
         public static ShowResult viewerResult = ShowResult.Finished;
 
-        public static bool isInitialized => gameId != null;
+        public static bool isInitialized => !string.IsNullOrEmpty(gameId);
 
         public static void Initialize(string gameId) => Advertisement.gameId = gameId;
 
