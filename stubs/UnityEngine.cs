@@ -291,10 +291,12 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToList())
             {
                 if (i.target.destroyed) invokes.Remove(i);
-                if (i.target.destroyed || i.due > time) continue;
-                if (i.repeat > 0) i.due += i.repeat;
-                else invokes.Remove(i);
-                Call(i.target, i.method);
+                else if (i.due <= time)
+                {
+                    if (i.repeat > 0) i.due += i.repeat;
+                    else invokes.Remove(i);
+                    Call(i.target, i.method);
+                }
             }
             keyDown = null;
         }
