@@ -117,7 +117,6 @@ public class AdsTests : GameTest
     [Fact]
     public void A6_UnityAdsShowOnceInitialized()
     {
-        Ads.InitUnityadd("unity-game");
         Ads.ShowUnityADS();
         Ads.showUnity();
         Assert.Equal(2, Count(Printed(), "Unity Ads video"));
