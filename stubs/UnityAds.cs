@@ -28,8 +28,9 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = IsReady() ? viewerResult : ShowResult.Failed;
-            if (IsReady()) Console.WriteLine("Unity Ads " + placementId);
+            bool ready = IsReady();
+            ShowResult result = ready ? viewerResult : ShowResult.Failed;
+            if (ready) Console.WriteLine("Unity Ads " + placementId);
             Engine.Later(() => options.resultCallback?.Invoke(result));
         }
 

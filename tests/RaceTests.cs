@@ -225,12 +225,14 @@ public class RaceTests : GameTest
         Move("laps_Car1", 0, 0, 2);
         Move("PlayerCar(Clone)", 0, 0, 5);
         Move("laps_Car0", 8, 0, 0);
+        (int, int, int) Places() => (posManager.playerPos, Scene.opponentCar_GO[0].GetComponent<computerCarPos>().computerCarNumber,
+            Scene.opponentCar_GO[1].GetComponent<computerCarPos>().computerCarNumber);
         Frames(1);
-        Assert.Equal((2, 3, 1), (posManager.playerPos, Scene.opponentCar_GO[0].GetComponent<computerCarPos>().computerCarNumber, Scene.opponentCar_GO[1].GetComponent<computerCarPos>().computerCarNumber));
+        Assert.Equal((2, 3, 1), Places());
 
         Move("posManager", 0, 0, 6);
         Frames(1);
-        Assert.Equal((1, 3, 2), (posManager.playerPos, Scene.opponentCar_GO[0].GetComponent<computerCarPos>().computerCarNumber, Scene.opponentCar_GO[1].GetComponent<computerCarPos>().computerCarNumber));
+        Assert.Equal((1, 3, 2), Places());
     }
 
     [Fact]
