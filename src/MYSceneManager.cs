@@ -187,9 +187,9 @@ public class MYSceneManager : MonoBehaviour
             }
         }
   
-        // Awake has already forced id to at least 1, so this reads "Laps : 1 / 4" to "Laps : 4 /
-        // 4" for the current race of the cup.
-        lapsDetail.text = "Laps : " + id + " / 4";
+        // Awake has already forced id and id2 to at least 1, so this reads "Laps : 1 / 4" to "Laps :
+        // 4 / 4" for the current race of the cup.
+        lapsDetail.text = "Laps : " + (Application.loadedLevelName.ToString().Equals("Level2") ? id2 : id) + " / 4";
 
         playerGO = GameObject.FindGameObjectWithTag("Player");
         
@@ -252,9 +252,9 @@ public class MYSceneManager : MonoBehaviour
 
         instance = this;
 
-        // Once the cup has been won on race 4, lapID and the per-race flags are reset so the next
-        // cup starts again at race 1.
-        if ((PlayerPrefs.GetInt("LevelComplete") == 1) && (PlayerPrefs.GetInt("lapID") == 4))
+        // Once the cup has been won and its race 4 finished, lapID and the per-race flags are reset
+        // so the next cup starts again at race 1. A race 4 not yet finished is left to be played.
+        if ((PlayerPrefs.GetInt("LevelComplete") == 1) && (PlayerPrefs.GetInt("lapID") == 4) && (PlayerPrefs.GetInt("lapp4") == 1))
         {
             PlayerPrefs.SetInt("lapID", 0);
             PlayerPrefs.SetInt("lapp1", 0);
@@ -350,13 +350,13 @@ public class MYSceneManager : MonoBehaviour
 
 
     /// <summary>
-    /// Toggles pause. It is ignored after the race completes, so the result screen cannot be hidden
-    /// by the pause dialog.
+    /// Toggles pause. It is ignored after the race completes or fails, so the result or fail screen
+    /// cannot be hidden by the pause dialog.
     /// </summary>
     public void PauseFun()
     {
 
-        if (!levelCompleteBool)
+        if (!levelCompleteBool && !levelFailBool)
         {
             pauseBool = !pauseBool;
 
@@ -471,7 +471,7 @@ public class MYSceneManager : MonoBehaviour
             levelCompleteBool = true;
             
 
-            raceCompText.text = "Race " + id + " Complete";
+            raceCompText.text = "Race " + (Application.loadedLevelName.ToString().Equals("Level2") ? id2 : id) + " Complete";
             lapCompPlayerPosText.text = "PlayerPos : " + posManager.playerPos.ToString() + "/ 3";
 
 
@@ -593,7 +593,8 @@ public class MYSceneManager : MonoBehaviour
 
     /// <summary>
     /// Moves to the next race, capped at 4, saves it, and returns to the menu. The scene reads the
-    /// saved value in Awake on its next load.
+    /// saved value in Awake on its next load. Once Level1 is complete, race 4 saves 0 instead, so
+    /// the next load starts a new cup.
     /// </summary>
     public void nextBTnClick()
     {
@@ -604,6 +605,10 @@ public class MYSceneManager : MonoBehaviour
             if (id < 4)
             {
                 id = id + 1;
+            }
+            else if (PlayerPrefs.GetInt("LevelComplete") == 1)
+            {
+                id = 0;
             }
             PlayerPrefs.SetInt("lapID", id);
             SceneManager.LoadScene("Menu");

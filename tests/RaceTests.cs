@@ -141,6 +141,13 @@ public class RaceTests : GameTest
         string ads = Printed();
         Assert.Contains("Heyzap interstitial", ads);
         Assert.Contains("AdMob banner", ads);
+
+        Engine.Press(KeyCode.Escape);
+        Frames(1);
+        Engine.Press(KeyCode.Escape);
+        Frames(1);
+        Assert.False(Scene.pauseDialog.activeSelf || Scene.gamePlayGUI.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
@@ -174,6 +181,7 @@ public class RaceTests : GameTest
     [InlineData("Level2", "lap2ID", 4, 220, 1)]
     public void R7_TheFinishPaysByLevelAndRaceAndLevel2sLastRaceCompletesIt(string level, string raceKey, int race, int pay, int level2Complete)
     {
+        PlayerPrefs.SetInt("LevelComplete", 1);
         PlayerPrefs.SetInt(raceKey, race);
         Load(level);
         Scene.lapCompelte();
@@ -205,11 +213,13 @@ public class RaceTests : GameTest
     }
 
     [Theory]
-    [InlineData("Level1", "lapID", 0, 2)]
-    [InlineData("Level1", "lapID", 4, 4)]
-    [InlineData("Level2", "lap2ID", 2, 3)]
-    public void R8_NextSavesTheFollowingRaceUpToFourAndReturnsToTheMenu(string level, string raceKey, int saved, int next)
+    [InlineData("Level1", "lapID", 0, 0, 2)]
+    [InlineData("Level1", "lapID", 4, 0, 4)]
+    [InlineData("Level1", "lapID", 4, 1, 0)]
+    [InlineData("Level2", "lap2ID", 2, 0, 3)]
+    public void R8_NextSavesTheFollowingRaceUpToFourAndAfterAWonCupANewCup(string level, string raceKey, int saved, int levelComplete, int next)
     {
+        PlayerPrefs.SetInt("LevelComplete", levelComplete);
         PlayerPrefs.SetInt(raceKey, saved);
         Load(level);
         Scene.nextBTnClick();
