@@ -82,7 +82,7 @@ public class MYSceneManager : MonoBehaviour
 
 
 
-        if (Application.loadedLevelName.ToString().Equals("Level2"))
+        if (Application.loadedLevelName.Equals("Level2"))
         {
          
                 // Only the level object for the current Level2 race is switched on. The others
@@ -105,7 +105,7 @@ public class MYSceneManager : MonoBehaviour
                 }
             
         }
-        if (Application.loadedLevelName.ToString().Equals("Level1"))
+        if (Application.loadedLevelName.Equals("Level1"))
         {
             // Each Level1 race turns on its own pair of laps_Car entries (race 1 uses 0 and 1,
             // race 4 uses 6 and 7) and one levels_GO entry. So laps_Car needs at least 8 elements
@@ -189,13 +189,13 @@ public class MYSceneManager : MonoBehaviour
   
         // Awake has already forced id and id2 to at least 1, so this reads "Laps : 1 / 4" to "Laps :
         // 4 / 4" for the current race of the cup.
-        lapsDetail.text = "Laps : " + (Application.loadedLevelName.ToString().Equals("Level2") ? id2 : id) + " / 4";
+        lapsDetail.text = "Laps : " + (Application.loadedLevelName.Equals("Level2") ? id2 : id) + " / 4";
 
         playerGO = GameObject.FindGameObjectWithTag("Player");
         
         // The race number is 1-based and the spawn index is 0-based, so race 3 spawns at
         // PlayerCar_Pos[2]. This needs id or id2 to stay in 1..4.
-        if (Application.loadedLevelName.ToString().Equals("Level1"))
+        if (Application.loadedLevelName.Equals("Level1"))
             playerCarPositionIndex = id - 1;
         else
            playerCarPositionIndex =id2 - 1;
@@ -218,7 +218,7 @@ public class MYSceneManager : MonoBehaviour
 
         // The side standings panel refreshes once a second, starting 2 seconds after load, and
         // only on Level1.
-        if (Application.loadedLevelName.ToString().Equals("Level1"))
+        if (Application.loadedLevelName.Equals("Level1"))
             InvokeRepeating("pospanelText_Fun", 2, 1);
 
         levelCompleteBool = false;
@@ -284,7 +284,7 @@ public class MYSceneManager : MonoBehaviour
         if (levelCompleteBool)
             return;
 
-        if (Application.loadedLevelName.ToString().Equals("Level2"))
+        if (Application.loadedLevelName.Equals("Level2"))
             return;
 
 
@@ -424,7 +424,7 @@ public class MYSceneManager : MonoBehaviour
         // finish is reported several times.
         if (!levelCompleteBool)
         {
-            if (Application.loadedLevelName.ToString().Equals("Level1"))
+            if (Application.loadedLevelName.Equals("Level1"))
             {
                 
 
@@ -446,7 +446,7 @@ public class MYSceneManager : MonoBehaviour
                 }
             }
 
-            if(Application.loadedLevelName.ToString().Equals("Level2"))
+            if(Application.loadedLevelName.Equals("Level2"))
             {
               
                 // Every Level2 race pays 220. Finishing race 4 marks the stage as complete
@@ -455,7 +455,7 @@ public class MYSceneManager : MonoBehaviour
                 int c = PlayerPrefs.GetInt("Cash") + 220;
                 PlayerPrefs.SetInt("Cash", c);
 
-                if (id2 == 4 && Application.loadedLevelName.ToString().Equals("Level2"))
+                if (id2 == 4 && Application.loadedLevelName.Equals("Level2"))
                 {
                     PlayerPrefs.SetInt("Level2Complete",1);
                     PlayerPrefs.SetInt("Level_2_Complete",1);
@@ -471,7 +471,7 @@ public class MYSceneManager : MonoBehaviour
             levelCompleteBool = true;
             
 
-            raceCompText.text = "Race " + (Application.loadedLevelName.ToString().Equals("Level2") ? id2 : id) + " Complete";
+            raceCompText.text = "Race " + (Application.loadedLevelName.Equals("Level2") ? id2 : id) + " Complete";
             lapCompPlayerPosText.text = "PlayerPos : " + posManager.playerPos.ToString() + "/ 3";
 
 
@@ -482,7 +482,7 @@ public class MYSceneManager : MonoBehaviour
             // place, so positions cannot change behind the result screen.
             playerGO.GetComponent<RCC_CarControllerV3>().canControl = false;
 
-            if (Application.loadedLevelName.ToString().Equals("Level1"))
+            if (Application.loadedLevelName.Equals("Level1"))
             {
 
 
@@ -555,7 +555,7 @@ public class MYSceneManager : MonoBehaviour
                     else
                     {
                         finalRecordText[0].text = "You Win!!!!!!!!!!";
-                        if (Application.loadedLevelName.ToString().Equals("Level1"))
+                        if (Application.loadedLevelName.Equals("Level1"))
                         {
                             PlayerPrefs.SetInt("LevelComplete", 1);
                             PlayerPrefs.SetInt("Level_1_Complete", 1);
@@ -600,7 +600,7 @@ public class MYSceneManager : MonoBehaviour
     {
         print("Id : " + PlayerPrefs.GetInt("lapID"));
 
-        if (Application.loadedLevelName.ToString().Equals("Level1"))
+        if (Application.loadedLevelName.Equals("Level1"))
         {
             if (id < 4)
             {
@@ -615,7 +615,7 @@ public class MYSceneManager : MonoBehaviour
             PlayerPrefs.GetInt("lapID");
         }
 
-        if (Application.loadedLevelName.ToString().Equals("Level2"))
+        if (Application.loadedLevelName.Equals("Level2"))
         {
             if (id2 < 4)
             {
