@@ -432,8 +432,7 @@ public class MYSceneManager : MonoBehaviour
                 if (PlayerPrefs.GetInt("lapID") != 4)
                 {
                     cashText.text = "Cash : " + 200 + "$";
-                    int c = PlayerPrefs.GetInt("Cash") + 200;
-                    PlayerPrefs.SetInt("Cash", c);
+                    PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + 200);
                 }
 
                 if (PlayerPrefs.GetInt("lapID") == 4)
@@ -441,8 +440,7 @@ public class MYSceneManager : MonoBehaviour
                    
 
                     cashText.text = "Cash : " + 500 + "$";
-                    int d = PlayerPrefs.GetInt("Cash") + 500;
-                   PlayerPrefs.SetInt("Cash", d);
+                    PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + 500);
                 }
             }
 
@@ -452,8 +450,7 @@ public class MYSceneManager : MonoBehaviour
                 // Every Level2 race pays 220. Finishing race 4 marks the stage as complete
                 // whatever the placing.
                 cashText.text = "Cash : " + 220 + "$";
-                int c = PlayerPrefs.GetInt("Cash") + 220;
-                PlayerPrefs.SetInt("Cash", c);
+                PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + 220);
 
                 if (id2 == 4 && Application.loadedLevelName.Equals("Level2"))
                 {
