@@ -7,7 +7,7 @@ using Xunit;
 public class AdsTests : GameTest
 {
     [Fact]
-    public void A1_TheFirstAdsManagerIsKeptAndALaterCopyDestroysItself()
+    public void TheFirstAdsManagerIsKeptAndALaterCopyDestroysItself()
     {
         AdsManager first = Ads;
         Load("Level1");
@@ -19,7 +19,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A2_TheBannerLoadsHiddenAtItsSideAndShowsAndHides()
+    public void TheBannerLoadsHiddenAtItsSideAndShowsAndHides()
     {
         AdsManager.BannerAtLeft = true;
         Ads.initAdmobBanner("left-banner");
@@ -35,7 +35,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A3_AnInterstitialAskedBeforeItsLoadIsShownOnceThenReloadedWhenClosed()
+    public void AnInterstitialAskedBeforeItsLoadIsShownOnceThenReloadedWhenClosed()
     {
         Ads.ShowInterstitail();
         Assert.DoesNotContain("AdMob interstitial", Printed());
@@ -49,7 +49,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A3_HidingTheInterstitialCancelsTheShowThatWaitsForItsLoad()
+    public void HidingTheInterstitialCancelsTheShowThatWaitsForItsLoad()
     {
         Ads.ShowInterstitail();
         Ads.HideAdmobInterstitial();
@@ -58,7 +58,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A4_ARewardedVideoSavesTheRewardOnceAndReloadsWhenClosed()
+    public void ARewardedVideoSavesTheRewardOnceAndReloadsWhenClosed()
     {
         Ads.ShowRewardBasedVideo();
         Assert.Contains("Reward based video ad is not ready yet.", Printed());
@@ -73,7 +73,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A4_AFailedRewardedLoadPrintsItsMessage()
+    public void AFailedRewardedLoadPrintsItsMessage()
     {
         Ads.RequestRewardBasedVideo("");
         Frames(1);
@@ -81,7 +81,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A5_NativeAdsLoadHiddenAndShowAndHideBySize()
+    public void NativeAdsLoadHiddenAndShowAndHideBySize()
     {
         Ads.initSmallNativeAd("small-ad", 320, 80, AdPosition.TopLeft);
         Ads.initMediumNativeAd("medium-ad", 320, 150, AdPosition.TopRight);
@@ -104,7 +104,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A5_AnEmptyOrNullNativeIdChangesNothing()
+    public void AnEmptyOrNullNativeIdChangesNothing()
     {
         Ads.initSmallNativeAd("", 320, 80, AdPosition.TopLeft);
         Ads.initMediumNativeAd(null, 320, 150, AdPosition.TopLeft);
@@ -115,7 +115,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A6_UnityAdsShowOnceInitialized()
+    public void UnityAdsShowOnceInitialized()
     {
         Ads.ShowUnityADS();
         Ads.showUnity();
@@ -125,7 +125,7 @@ public class AdsTests : GameTest
     [Theory]
     [InlineData(ShowResult.Finished, 170, "Congratulations You Got 50$")]
     [InlineData(ShowResult.Skipped, 120, "No Rewared Given")]
-    public void A7_ARewardedUnityVideoPays50OnlyWhenFinished(ShowResult result, int cash, string status)
+    public void ARewardedUnityVideoPays50OnlyWhenFinished(ShowResult result, int cash, string status)
     {
         StartMenu(menu => PlayerPrefs.SetInt("Cash", 120));
         Advertisement.viewerResult = result;
@@ -138,7 +138,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A7_NoUnityVideoSaysSo()
+    public void NoUnityVideoSaysSo()
     {
         StartMenu(menu => menu.unityAdsID = "");
         Ads.ShowRewardedUnityADS();
@@ -146,7 +146,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void A8_HeyzapShowsAFetchedAdAndFetchesTheNext()
+    public void HeyzapShowsAFetchedAdAndFetchesTheNext()
     {
         Ads.showHeyzap();
         Ads.heyzapShow();
@@ -166,7 +166,7 @@ public class AdsTests : GameTest
     [InlineData("showUnityAdmob", "unity", "AdMob interstitial")]
     [InlineData("ShowAdmobHeyzap", "", "AdMob interstitial")]
     [InlineData("ShowAdmobHeyzap", "admob", "Heyzap interstitial")]
-    public void A9_EachFallbackTakesItsFirstNetworkAndTheSecondWhenTheFirstHasNothing(string method, string emptyNetwork, string shown)
+    public void EachFallbackTakesItsFirstNetworkAndTheSecondWhenTheFirstHasNothing(string method, string emptyNetwork, string shown)
     {
         StartMenu(menu =>
         {

@@ -8,7 +8,7 @@ using Xunit;
 public class RaceTests : GameTest
 {
     [Fact]
-    public void M1_TheMenuShowsTheSavedCashAndStartsTheAds()
+    public void TheMenuShowsTheSavedCashAndStartsTheAds()
     {
         StartMenu(menu => PlayerPrefs.SetInt("Cash", 350));
         Assert.Equal("Cash : 350$", Text("cashText"));
@@ -22,7 +22,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void R1_TheFirstRaceClearsTheCupAndSpawnsThePlayerWithItsOpponents()
+    public void TheFirstRaceClearsTheCupAndSpawnsThePlayerWithItsOpponents()
     {
         PlayerPrefs.SetInt("lapp3", 1);
         Load("Level1");
@@ -39,7 +39,7 @@ public class RaceTests : GameTest
     [Theory]
     [InlineData("Level1", "lapID", new[] { "laps_Car4", "laps_Car5" })]
     [InlineData("Level2", "lap2ID", new string[0])]
-    public void R1_TheThirdRaceTurnsOnItsOwnCarsAndLevelObjectAndSpawnsAtItsPoint(string level, string raceKey, string[] opponents)
+    public void TheThirdRaceTurnsOnItsOwnCarsAndLevelObjectAndSpawnsAtItsPoint(string level, string raceKey, string[] opponents)
     {
         PlayerPrefs.SetInt(raceKey, 3);
         Load(level);
@@ -52,7 +52,7 @@ public class RaceTests : GameTest
     [Theory]
     [InlineData(1, 1, 0, true)]
     [InlineData(0, 0, 4, false)]
-    public void R2_AWonCupIsResetAtStartAndTheMusicFollowsBG(int levelComplete, int bg, int lapID, bool muted)
+    public void AWonCupIsResetAtStartAndTheMusicFollowsBG(int levelComplete, int bg, int lapID, bool muted)
     {
         PlayerPrefs.SetInt("LevelComplete", levelComplete);
         PlayerPrefs.SetInt("lapID", 4);
@@ -66,7 +66,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void R3_ThePositionFollowsTheCarsAndTheSidePanelNamesThemEverySecond()
+    public void ThePositionFollowsTheCarsAndTheSidePanelNamesThemEverySecond()
     {
         PlayerPrefs.SetString("Player Name", "ME");
         Load("Level1");
@@ -84,7 +84,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void R4_EscapePausesAndResumesTimeSoundAndAdsButNotAfterTheFinish()
+    public void EscapePausesAndResumesTimeSoundAndAdsButNotAfterTheFinish()
     {
         Load("Level1");
         Printed();
@@ -110,7 +110,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void R5_RestartReloadsTheRaceAndMenuReturnsToTheMenu()
+    public void RestartReloadsTheRaceAndMenuReturnsToTheMenu()
     {
         Load("Level1");
         MYSceneManager first = Scene;
@@ -128,7 +128,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void R6_GameOverStopsTheRaceAndShowsTheFailScreenWithAds()
+    public void GameOverStopsTheRaceAndShowsTheFailScreenWithAds()
     {
         Load("Level1");
         Printed();
@@ -151,7 +151,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void R7_TheFinishPaysOnceSavesTheResultAndStopsTheField()
+    public void TheFinishPaysOnceSavesTheResultAndStopsTheField()
     {
         Load("Level1");
         Move("PlayerCar(Clone)", 0, 0, 1);
@@ -179,7 +179,7 @@ public class RaceTests : GameTest
     [InlineData("Level1", "lapID", 4, 500, 0)]
     [InlineData("Level2", "lap2ID", 3, 220, 0)]
     [InlineData("Level2", "lap2ID", 4, 220, 1)]
-    public void R7_TheFinishPaysByLevelAndRaceAndLevel2sLastRaceCompletesIt(string level, string raceKey, int race, int pay, int level2Complete)
+    public void TheFinishPaysByLevelAndRaceAndLevel2sLastRaceCompletesIt(string level, string raceKey, int race, int pay, int level2Complete)
     {
         PlayerPrefs.SetInt("LevelComplete", 1);
         PlayerPrefs.SetInt(raceKey, race);
@@ -195,7 +195,7 @@ public class RaceTests : GameTest
     [InlineData(2, 0, true, true)]
     [InlineData(2, 1, true, false)]
     [InlineData(1, 0, false, false)]
-    public void R7_TheCupIsWonWithThreeWinsOfFourAndTheSantaComesTheFirstTime(int winsBefore, int istTime, bool won, bool santa)
+    public void TheCupIsWonWithThreeWinsOfFourAndTheSantaComesTheFirstTime(int winsBefore, int istTime, bool won, bool santa)
     {
         for (int race = 1; race <= 3; race++)
             PlayerPrefs.SetInt("Lap" + race + "playerPos", race <= winsBefore ? 1 : 2);
@@ -217,7 +217,7 @@ public class RaceTests : GameTest
     [InlineData("Level1", "lapID", 4, 0, 4)]
     [InlineData("Level1", "lapID", 4, 1, 0)]
     [InlineData("Level2", "lap2ID", 2, 0, 3)]
-    public void R8_NextSavesTheFollowingRaceUpToFourAndAfterAWonCupANewCup(string level, string raceKey, int saved, int levelComplete, int next)
+    public void NextSavesTheFollowingRaceUpToFourAndAfterAWonCupANewCup(string level, string raceKey, int saved, int levelComplete, int next)
     {
         PlayerPrefs.SetInt("LevelComplete", levelComplete);
         PlayerPrefs.SetInt(raceKey, saved);
@@ -229,7 +229,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void P1_TheCarNearestThePosManagerIsFirst()
+    public void TheCarNearestThePosManagerIsFirst()
     {
         Load("Level1");
         Move("laps_Car1", 0, 0, 2);
@@ -246,7 +246,7 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void B1_TheGiftPays200AfterOneSecondThenHidesItsEffects()
+    public void TheGiftPays200AfterOneSecondThenHidesItsEffects()
     {
         PlayerPrefs.SetInt("Cash", 300);
         Load("Level1");
